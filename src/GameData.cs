@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.GamerServices;
 using GarageGames.Torque.Core;
 using GarageGames.Torque.Materials.DXEffects;
 using GarageGames.Torque.T2D;

@@ -10,7 +10,8 @@ using TorqueCombat.GUI;
 namespace TorqueCombat.Canvas
 {
     /// <summary>
-    /// Title screen with a single-player button and a quit button, laid out on a 1024x768 backdrop.
+    /// Title screen with single-player, multiplayer, options, help and quit buttons, laid out on a
+    /// 1024x768 backdrop.
     /// Escape quits from anywhere on the screen.
     /// </summary>
     public class MainMenuGUI : GUIBitmap, IGUIScreen
@@ -83,7 +84,70 @@ namespace TorqueCombat.Canvas
             button.SetCookie(Cookies.GUIControlBaseXCookie, new TorqueCookie((int)(button.Position.X)));
             button.SetCookie(Cookies.GUIControlBaseYCookie, new TorqueCookie((int)(button.Position.Y)));
 
-            // The quit button is placed directly under the single-player button's texture.
+            // Each further button is placed directly under the previous button's texture.
+            y += button.Size.Height;
+
+            button = new GUIBitmapButton();
+            button.Style = buttonStyle;
+            button.Name = "MainMenuMultiplayerButton";
+            button.NormalTexture = "data\\textures\\multiplayer";
+            button.SelectedTexture = "data\\textures\\multiplayer_h";
+            button.SetPosition(new Vector2(x, y));
+            button.Visible = true;
+            button.Folder = this;
+
+            button.InputMap.BindAction(gamepad0, (int)MyInputMapTypes.a, _mainMenuMultiPlayer);
+            button.InputMap.BindAction(keyboard0, (int)Microsoft.Xna.Framework.Input.Keys.Enter, _mainMenuMultiPlayer);
+
+            button.OnGUIGainFocus += this._guiGainFocus;
+
+            button.SetCookie(Cookies.GUIControlBaseWidthCookie, new TorqueCookie((int)(button.Size.Width)));
+            button.SetCookie(Cookies.GUIControlBaseHeightCookie, new TorqueCookie((int)(button.Size.Height)));
+            button.SetCookie(Cookies.GUIControlBaseXCookie, new TorqueCookie((int)(button.Position.X)));
+            button.SetCookie(Cookies.GUIControlBaseYCookie, new TorqueCookie((int)(button.Position.Y)));
+
+            y += button.Size.Height;
+
+            button = new GUIBitmapButton();
+            button.Style = buttonStyle;
+            button.Name = "MainMenuOptionsButton";
+            button.NormalTexture = "data\\textures\\options";
+            button.SelectedTexture = "data\\textures\\options_h";
+            button.SetPosition(new Vector2(x, y));
+            button.Visible = true;
+            button.Folder = this;
+
+            button.InputMap.BindAction(gamepad0, (int)MyInputMapTypes.a, _mainMenuOptions);
+            button.InputMap.BindAction(keyboard0, (int)Microsoft.Xna.Framework.Input.Keys.Enter, _mainMenuOptions);
+
+            button.OnGUIGainFocus += this._guiGainFocus;
+
+            button.SetCookie(Cookies.GUIControlBaseWidthCookie, new TorqueCookie((int)(button.Size.Width)));
+            button.SetCookie(Cookies.GUIControlBaseHeightCookie, new TorqueCookie((int)(button.Size.Height)));
+            button.SetCookie(Cookies.GUIControlBaseXCookie, new TorqueCookie((int)(button.Position.X)));
+            button.SetCookie(Cookies.GUIControlBaseYCookie, new TorqueCookie((int)(button.Position.Y)));
+
+            y += button.Size.Height;
+
+            button = new GUIBitmapButton();
+            button.Style = buttonStyle;
+            button.Name = "MainMenuHelpButton";
+            button.NormalTexture = "data\\textures\\help";
+            button.SelectedTexture = "data\\textures\\help_h";
+            button.SetPosition(new Vector2(x, y));
+            button.Visible = true;
+            button.Folder = this;
+
+            button.InputMap.BindAction(gamepad0, (int)MyInputMapTypes.a, _mainMenuHelp);
+            button.InputMap.BindAction(keyboard0, (int)Microsoft.Xna.Framework.Input.Keys.Enter, _mainMenuHelp);
+
+            button.OnGUIGainFocus += this._guiGainFocus;
+
+            button.SetCookie(Cookies.GUIControlBaseWidthCookie, new TorqueCookie((int)(button.Size.Width)));
+            button.SetCookie(Cookies.GUIControlBaseHeightCookie, new TorqueCookie((int)(button.Size.Height)));
+            button.SetCookie(Cookies.GUIControlBaseXCookie, new TorqueCookie((int)(button.Position.X)));
+            button.SetCookie(Cookies.GUIControlBaseYCookie, new TorqueCookie((int)(button.Position.Y)));
+
             y += button.Size.Height;
 
             // The same button variable is reused for the second control. The first button stays

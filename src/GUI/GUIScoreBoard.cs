@@ -98,6 +98,7 @@ namespace TorqueCombat.GUI
             for (int idx = 0; idx < MyGame.Instance.NumMultiPlayers; ++idx)
             {
                 DrawUtil.JustifiedText(_scoreBoardFont, new Vector2(_col1, drawY), new SizeF(_bounds.Size.Width, scoreBoardHeight), TextAlignment.Left, _textColor, (idx + 1).ToString());
+                DrawUtil.JustifiedText(_scoreBoardFont, new Vector2(_col2, drawY), new SizeF(_bounds.Size.Width, scoreBoardHeight), TextAlignment.Left, _textColor, (_playerNum[idx] + 1).ToString());
                 DrawUtil.JustifiedText(_scoreBoardFont, new Vector2(_col3, drawY), new SizeF(_bounds.Size.Width, scoreBoardHeight), TextAlignment.Left, _textColor, _score[idx].ToString());
                 // Hit ratio is a fraction formatted as a percent, so 0.25 is drawn as 25 percent.
                 DrawUtil.JustifiedText(_headerFont, new Vector2(_col4, drawY), new SizeF(_bounds.Size.Width, scoreBoardHeight), TextAlignment.Left, _textColor, string.Format("{0:p}", _hitRatio[idx]));

@@ -57,6 +57,7 @@ namespace TorqueCombat.Level
         T2DSceneObject _winnerText = null;
         T2DSceneObject _pressToContinue = null;
         InputMap _endGameInputMap = null;
+        MultiplayerEndMatchGUI _endMatchGUI = null;
 
         // Game context
         TimeSpan _currentGameTime;
@@ -343,6 +344,12 @@ namespace TorqueCombat.Level
                 }
             }
 
+            //show the scoreboard over the level
+            _endMatchGUI = new MultiplayerEndMatchGUI();
+            for (int idx = 0; idx < MyGame.Instance.NumMultiPlayers; ++idx)
+                _endMatchGUI.SetRankPlayer(idx, _playerScores[idx].PlayerNum, _playerScores[idx].Score, _playerScores[idx].HitRatio);
+            _endMatchGUI.Folder = _sceneview;
+
             //push input map
             int xinputGamepad = InputManager.Instance.FindDevice("gamepad0");
             int keyboard = InputManager.Instance.FindDevice("keyboard");
@@ -533,6 +540,12 @@ namespace TorqueCombat.Level
             {
                 InputManager.Instance.PopInputMap(_endGameInputMap);
                 _endGameInputMap = null;
+            }
+
+            if (_endMatchGUI != null)
+            {
+                TorqueObjectDatabase.Instance.Unregister(_endMatchGUI);
+                _endMatchGUI = null;
             }
 
         }

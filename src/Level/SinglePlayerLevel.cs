@@ -467,7 +467,7 @@ namespace TorqueCombat.Level
             T2DStaticSprite horizontalbarrier = new T2DStaticSprite();
             T2DStaticSprite transparentbarrier = new T2DStaticSprite();
 
-            string level = "Levels\\map" + Convert.ToString(_levelnumber) + ".txt";
+            string level = "Levels/map" + Convert.ToString(_levelnumber) + ".txt";
             StreamReader reader = File.OpenText(level);
             string line;
             while ((line = reader.ReadLine()) != null)
@@ -554,10 +554,7 @@ namespace TorqueCombat.Level
                     TorqueObjectDatabase.Instance.Register(horizontalbarrier);
                     horizontalbarrier.Folder = _barrierGroup;
                 }
-                // This tag repeats "BBRight" and is never "BBBottom". A "BBRight" line therefore
-                // places both a right and a bottom out-of-bounds barrier, and a "BBBottom" line
-                // places nothing.
-                if ((string)readin.GetValue(0) == "BBRight")
+                if ((string)readin.GetValue(0) == "BBBottom")
                 {
                     horizontalbarrier = (T2DStaticSprite)GameData.Instance.GetBarrierOOBBottomTemplate().Clone();
                     horizontalbarrier.Position =

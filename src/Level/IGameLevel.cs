@@ -1,0 +1,9 @@
+namespace TorqueCombat.Level
+{
+    /// <summary>
+    /// Marks a level class; CombatUtil.InitLevels creates one of each.
+    /// </summary>
+    interface IGameLevel
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace TorqueCombat
+{
+    static class Program
+    {
+        static void Main()
+        {
+            using (MyGame game = new MyGame())
+            {
+                game.Run();
+            }
+        }
+    }
+}
