@@ -435,29 +435,48 @@ namespace GarageGames.Torque.T2D
             limit.OnWorldLimit(obj, null, info, ref resolve, ref material);
         }
 
+        /// <summary>
+        /// Each overlapping pair is met once: first the collision handler of each side whose
+        /// CollidesWith takes the other, then the resolve of each side while both are still there.
+        /// </summary>
         private static void _Collide(T2DSceneObject[] objects)
         {
-            foreach (T2DSceneObject ours in objects)
+            for (int i = 0; i < objects.Length; i++)
             {
-                if (!ours.CollisionsEnabled || ours.Physics.Immovable) continue;
-                foreach (T2DSceneObject theirs in objects)
+                for (int j = i + 1; j < objects.Length; j++)
                 {
-                    if (!ours.IsRegistered) break;
-                    if (theirs == ours || !theirs.IsRegistered || !theirs.CollisionsEnabled || !theirs.TestObjectType(ours.Collision.CollidesWith))
+                    T2DSceneObject a = objects[i], b = objects[j];
+                    if (!a.IsRegistered || !b.IsRegistered || !a.CollisionsEnabled || !b.CollisionsEnabled)
                         continue;
-                    float reach = (ours.Size.Length() + theirs.Size.Length()) / 2;
+                    bool aHits = !a.Physics.Immovable && b.TestObjectType(a.Collision.CollidesWith);
+                    bool bHits = !b.Physics.Immovable && a.TestObjectType(b.Collision.CollidesWith);
+                    float reach = (a.Size.Length() + b.Size.Length()) / 2;
                     T2DCollisionInfo info;
-                    if (Vector2.DistanceSquared(ours.Position, theirs.Position) > reach * reach || !_Overlap(ours._Shape(null), theirs._Shape(null), out info))
+                    if (!(aHits || bHits) || Vector2.DistanceSquared(a.Position, b.Position) > reach * reach || !_Overlap(a._Shape(null), b._Shape(null), out info))
                         continue;
-                    info.Position = (ours.Position + theirs.Position) / 2;
-                    T2DResolveCollisionDelegate resolve = ours.Collision.ResolveCollision;
-                    T2DCollisionMaterial material = ours.Collision.CollisionMaterial;
-                    if (ours.Collision.OnCollision != null)
-                        ours.Collision.OnCollision(ours, theirs, info, ref resolve, ref material);
-                    if (resolve != null && ours.IsRegistered)
-                        resolve(ours, theirs, ref info, material);
+                    info.Position = (a.Position + b.Position) / 2;
+                    T2DCollisionInfo otherInfo = info;
+                    otherInfo.Normal = -info.Normal;
+                    T2DResolveCollisionDelegate aResolve = null, bResolve = null;
+                    T2DCollisionMaterial aMaterial = null, bMaterial = null;
+                    if (aHits)
+                        _Hit(a, b, info, out aResolve, out aMaterial);
+                    if (bHits && b.IsRegistered)
+                        _Hit(b, a, otherInfo, out bResolve, out bMaterial);
+                    if (aResolve != null && a.IsRegistered && b.IsRegistered)
+                        aResolve(a, b, ref info, aMaterial);
+                    if (bResolve != null && a.IsRegistered && b.IsRegistered)
+                        bResolve(b, a, ref otherInfo, bMaterial);
                 }
             }
+        }
+
+        private static void _Hit(T2DSceneObject ours, T2DSceneObject theirs, T2DCollisionInfo info, out T2DResolveCollisionDelegate resolve, out T2DCollisionMaterial material)
+        {
+            resolve = ours.Collision.ResolveCollision;
+            material = ours.Collision.CollisionMaterial;
+            if (ours.Collision.OnCollision != null)
+                ours.Collision.OnCollision(ours, theirs, info, ref resolve, ref material);
         }
 
         /// <summary>Separating-axis test of two convex polygons; the normal points from b towards a.</summary>
