@@ -42,8 +42,7 @@ namespace GarageGames.Torque.Core
 
     public class TorqueCookieType
     {
-        public TorqueCookieType(string name) { Name = name; }
-        public string Name { get; private set; }
+        public TorqueCookieType(string name) { }
     }
 
     public struct TorqueCookie
@@ -178,8 +177,8 @@ namespace GarageGames.Torque.Core
             {
                 if (obj.Name == name) return obj;
                 TorqueFolder folder = obj as TorqueFolder;
-                if (recursive && folder != null && folder.FindObject(name, true) != null)
-                    return folder.FindObject(name, true);
+                TorqueObject found = recursive && folder != null ? folder.FindObject(name, true) : null;
+                if (found != null) return found;
             }
             return null;
         }

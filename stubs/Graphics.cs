@@ -38,8 +38,6 @@ namespace GarageGames.Torque.GFX
 {
     public class TextureHandle
     {
-        internal TextureHandle(string name) { Name = name; }
-        public string Name { get; private set; }
         public void Invalidate() { }
     }
 
@@ -54,8 +52,7 @@ namespace GarageGames.Torque.GFX
 
     public class Font
     {
-        internal Font(string name, int height) { Name = name; Height = height; }
-        public string Name { get; private set; }
+        internal Font(int height) { Height = height; }
         public int Height { get; private set; }
     }
 
@@ -76,7 +73,7 @@ namespace GarageGames.Torque.XGraphics
 {
     public class TextureManager
     {
-        public GFX.TextureHandle LoadTexture(string name) { return new GFX.TextureHandle(name); }
+        public GFX.TextureHandle LoadTexture(string name) { return new GFX.TextureHandle(); }
     }
 }
 

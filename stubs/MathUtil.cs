@@ -68,7 +68,7 @@ namespace GarageGames.Torque.Util
             string digits = "";
             foreach (char c in name)
                 if (char.IsDigit(c)) digits += c;
-            return new Resource<GFX.Font>(new GFX.Font(name, digits.Length > 0 ? int.Parse(digits) : 0));
+            return new Resource<GFX.Font>(new GFX.Font(digits.Length > 0 ? int.Parse(digits) : 0));
         }
     }
 }

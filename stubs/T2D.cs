@@ -25,11 +25,9 @@ namespace GarageGames.Torque.T2D
     {
         public T2DCollisionMaterial(float friction, float restitution, int priority)
         {
-            Friction = friction;
             Restitution = restitution;
             Priority = priority;
         }
-        public float Friction { get; set; }
         public float Restitution { get; set; }
         public int Priority { get; set; }
     }

@@ -56,7 +56,9 @@ namespace TorqueCombat.Tests
         [Fact]
         public void AssaultMatchRanksThePlayersWhenTheClockRunsOut()
         {
+            int shown = _game.Lines.Count;
             StartMatch(MyGame.GameTypes.Assault, 2, 1);
+            Assert.Equal("data\\textures\\TranslucentBackground | 1:00", _game.Lines[shown + 1]);
             Assert.Contains("0:59", _game.LastLine);
 
             // Player 1 hits with one shot of two, player 2 with its only shot.
@@ -79,7 +81,9 @@ namespace TorqueCombat.Tests
             Assert.Contains("Rank | Player | Score | Hit% | 1 | 2 | 1 | 100", board);
             Assert.Contains("| 2 | 1 | 1 | 50", board);
 
+            shown = _game.Lines.Count;
             _game.Press(Keys.Enter);
+            Assert.Equal("data\\textures\\TranslucentBackground | 0:59", _game.Lines[shown]);
             _game.Step(1);
             Assert.DoesNotContain("Rank", _game.LastLine);
             Assert.Contains("0:58", _game.LastLine);

@@ -270,6 +270,7 @@ namespace TorqueCombat.Level
             // Restarting resets the clock, players and score slots but reuses the same barriers
             // and background.
             _currentGameTime = _matchLength;
+            _matchTime.Text = string.Format("{0}:{1:00}", _currentGameTime.Minutes, _currentGameTime.Seconds);
             _ResetPlayers();
 
             // PlayerNum starts as the slot index; sorting at match end then moves whole entries,
