@@ -322,10 +322,15 @@ namespace GarageGames.Torque.T2D
         public void PlayEffect(bool killEffectWhenDone) { _killWhenDone = killEffectWhenDone; }
     }
 
+    /// <summary>
+    /// Mounted, the camera snaps to its mount's link point and then moves as the point moves, so
+    /// an offset given to it while mounted (a shake) stays.
+    /// </summary>
     public class T2DSceneCamera : ISceneCamera
     {
         private T2DSceneObject _mount;
         private string _mountLink;
+        private Vector2 _mountPoint;
 
         public Vector2 CenterPosition { get; set; }
         public Vector2 Position { get { return CenterPosition; } set { CenterPosition = value; } }
@@ -337,8 +342,10 @@ namespace GarageGames.Torque.T2D
 
         public void Mount(T2DSceneObject mount, string linkName, bool ownedByMount)
         {
+            float rotation;
             _mount = mount;
             _mountLink = linkName;
+            CenterPosition = _mountPoint = mount._LinkPosition(linkName, out rotation);
         }
 
         public void Dismount() { _mount = null; }
@@ -346,8 +353,10 @@ namespace GarageGames.Torque.T2D
         internal void _Follow()
         {
             float rotation;
-            if (IsMounted)
-                CenterPosition = _mount._LinkPosition(_mountLink, out rotation);
+            if (!IsMounted) return;
+            Vector2 point = _mount._LinkPosition(_mountLink, out rotation);
+            CenterPosition += point - _mountPoint;
+            _mountPoint = point;
         }
     }
 

@@ -129,6 +129,9 @@ namespace TorqueCombat.Tests
             _game.Press(Keys.Space);
             _game.Step(0.3f);
 
+            T2DSceneCamera camera = (T2DSceneCamera)T2DSceneGraph.Instance.Camera;
+            Assert.NotEqual(Player("Player1").Position + new Vector2(0, -18.5f), camera.Position);
+
             PlayerCollisionComponent health = player2.Components.FindComponent<PlayerCollisionComponent>();
             Assert.Equal(9, health.PlayerEnergy);
             Assert.Equal(10, health.Player2Health);
