@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using GarageGames.Torque.GameUtil;
-using GarageGames.Torque.T2D;
 
 namespace GarageGames.Torque.Core
 {
@@ -27,7 +26,6 @@ namespace GarageGames.Torque.Core
         internal static readonly TorqueObjectType All = new TorqueObjectType(ulong.MaxValue);
 
         public bool Valid { get { return _valid; } }
-        internal ulong Bits { get { return _bits; } }
 
         /// <summary>A null type (as a field initialiser writes it) holds no bits.</summary>
         public static implicit operator TorqueObjectType(string name)
