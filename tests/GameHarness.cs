@@ -124,11 +124,16 @@ namespace TorqueCombat.Tests
             On(() =>
             {
                 SinglePlayerLevel.Instance.LevelNumber = 1;
-                GUICanvas.Instance.SetFocusControl((GUIControl)TorqueObjectDatabase.Instance.FindObject("MainMenuSinglePlayerButton"));
             });
+            Focus("MainMenuSinglePlayerButton");
         }
 
         public string Focused { get { return GUICanvas.Instance.GetFocusControl().Name; } }
+
+        public void Focus(string name)
+        {
+            On(() => GUICanvas.Instance.SetFocusControl((GUIControl)TorqueObjectDatabase.Instance.FindObject(name)));
+        }
 
         public T2DSceneObject Find(string name) { return (T2DSceneObject)TorqueObjectDatabase.Instance.FindObject(name); }
 

@@ -41,7 +41,7 @@ namespace TorqueCombat.Tests
             for (int i = 0; i < screens.GetLength(0); i++)
             {
                 string button = screens[i, 0];
-                _game.On(() => GUICanvas.Instance.SetFocusControl((GUIControl)TorqueObjectDatabase.Instance.FindObject(button)));
+                _game.Focus(button);
                 _game.Press(Keys.Enter);
                 _game.Step(GameFixture.FrameTime);
                 Assert.StartsWith(screens[i, 1], _game.LastLine);
@@ -55,7 +55,7 @@ namespace TorqueCombat.Tests
         [Fact]
         public void OptionsAreKeptWhenTheScreenIsLeft()
         {
-            _game.On(() => GUICanvas.Instance.SetFocusControl((GUIControl)TorqueObjectDatabase.Instance.FindObject("MainMenuOptionsButton")));
+            _game.Focus("MainMenuOptionsButton");
             _game.Press(Keys.Enter);
             _game.Press(Keys.Right);
             _game.Press(Keys.Down);
@@ -89,7 +89,7 @@ namespace TorqueCombat.Tests
         [Fact]
         public void HelpShowsAndPadBackReturns()
         {
-            _game.On(() => GUICanvas.Instance.SetFocusControl((GUIControl)TorqueObjectDatabase.Instance.FindObject("MainMenuHelpButton")));
+            _game.Focus("MainMenuHelpButton");
             _game.Press(Keys.Enter);
             _game.Step(GameFixture.FrameTime);
             Assert.Equal("data\\textures\\Help", _game.LastLine);
@@ -108,7 +108,7 @@ namespace TorqueCombat.Tests
             try
             {
                 MyGame.Instance.MatchLength = 3;
-                _game.On(() => GUICanvas.Instance.SetFocusControl((GUIControl)TorqueObjectDatabase.Instance.FindObject("MainMenuMultiplayerButton")));
+                _game.Focus("MainMenuMultiplayerButton");
                 _game.Press(Keys.Enter);
                 _game.Press(Keys.Up);
                 Assert.Equal("MultiplayerMenuTankTypeChoice", _game.Focused);

@@ -12,7 +12,7 @@ using GarageGames.Torque.Materials.DXEffects;
 namespace TorqueCombat.GUI
 {
     /// <summary>
-    /// Ranked result panel with one row per player for rank, score and hit percentage; width stays
+    /// Ranked result panel with one row per player for rank, player, score and hit percentage; width stays
     /// fixed at its base size while height and icon sizes scale.
     /// </summary>
     public class GUIScoreBoard : GUIBitmapBorder
