@@ -150,8 +150,8 @@ namespace TorqueCombat.Canvas
 
             y += button.Size.Height;
 
-            // The same button variable is reused for the second control. The first button stays
-            // reachable through Folder, which ties it to this screen.
+            // The same button variable is reused for each control. The earlier buttons stay
+            // reachable through Folder, which ties them to this screen.
             button = new GUIBitmapButton();
             button.Style = buttonStyle;
             button.NormalTexture = "data\\textures\\quit";
