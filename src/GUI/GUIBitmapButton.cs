@@ -13,8 +13,19 @@ namespace TorqueCombat.GUI
     /// </summary>
     public class GUIBitmapButton : GUIBitmap
     {
-        public string NormalTexture { get; set; }
-        public string SelectedTexture { get; set; }
+        private string _normalTexture;
+        public string NormalTexture
+        {
+            get { return _normalTexture; }
+            set { _normalTexture = value; }
+        }
+
+        private string _selectedTexture;
+        public string SelectedTexture
+        {
+            get { return _selectedTexture; }
+            set { _selectedTexture = value; }
+        }
 
         public override void OnRender(Vector2 offset, RectangleF updateRect)
         {

@@ -7,10 +7,16 @@ namespace TorqueCombat.GUI
 {
     public class GUIBitmapChoiceStyle : GUIBitmapStyle
     {
+        private bool _cycleSelection;
+
         /// <summary>
         /// With CycleSelection, stepping past either end wraps round; without it, it stops there.
         /// </summary>
-        public bool CycleSelection { get; set; }
+        public bool CycleSelection
+        {
+            get { return _cycleSelection; }
+            set { _cycleSelection = value; }
+        }
     }
 
     /// <summary>
@@ -21,7 +27,12 @@ namespace TorqueCombat.GUI
     {
         private List<string[]> _items = new List<string[]>();
 
-        public int SelectedItem { get; set; }
+        private int _selectedItem;
+        public int SelectedItem
+        {
+            get { return _selectedItem; }
+            set { _selectedItem = value; }
+        }
 
         public void AddItem(string normalTexture, string selectedTexture, string text)
         {
