@@ -34,7 +34,8 @@ namespace TorqueCombat.Tests
                 Assert.StartsWith("data\\textures\\StandInTitle | data\\textures\\singleplayer_h", menu);
 
                 string window = Run("xdotool", "search --sync --pid " + game.Id).Split('\n')[0];
-                Run("xdotool", "windowfocus --sync " + window + " key Escape");
+                // held as a person holds it: the game reads the keyboard once a frame
+                Run("xdotool", "windowfocus --sync " + window + " keydown Escape sleep 0.2 keyup Escape");
                 Assert.True(game.WaitForExit(10000));
                 Assert.Equal(0, game.ExitCode);
             }
