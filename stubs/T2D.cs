@@ -323,14 +323,14 @@ namespace GarageGames.Torque.T2D
     }
 
     /// <summary>
-    /// Mounted, the camera snaps to its mount's link point and then moves as the point moves, so
-    /// an offset given to it while mounted (a shake) stays.
+    /// Mounted, the camera stays on its mount's link point; an offset given to it since the last
+    /// follow (a shake) shows for that one frame only, so shakes never add up.
     /// </summary>
     public class T2DSceneCamera : ISceneCamera
     {
         private T2DSceneObject _mount;
         private string _mountLink;
-        private Vector2 _mountPoint;
+        private Vector2 _followed;
 
         public Vector2 CenterPosition { get; set; }
         public Vector2 Position { get { return CenterPosition; } set { CenterPosition = value; } }
@@ -345,7 +345,7 @@ namespace GarageGames.Torque.T2D
             float rotation;
             _mount = mount;
             _mountLink = linkName;
-            CenterPosition = _mountPoint = mount._LinkPosition(linkName, out rotation);
+            CenterPosition = _followed = mount._LinkPosition(linkName, out rotation);
         }
 
         public void Dismount() { _mount = null; }
@@ -354,9 +354,8 @@ namespace GarageGames.Torque.T2D
         {
             float rotation;
             if (!IsMounted) return;
-            Vector2 point = _mount._LinkPosition(_mountLink, out rotation);
-            CenterPosition += point - _mountPoint;
-            _mountPoint = point;
+            Vector2 offset = CenterPosition - _followed;
+            CenterPosition = _followed = _mount._LinkPosition(_mountLink, out rotation) + offset;
         }
     }
 

@@ -129,9 +129,6 @@ namespace TorqueCombat.Tests
             _game.Press(Keys.Space);
             _game.Step(0.3f);
 
-            T2DSceneCamera camera = (T2DSceneCamera)T2DSceneGraph.Instance.Camera;
-            Assert.NotEqual(Player("Player1").Position + new Vector2(0, -18.5f), camera.Position);
-
             PlayerCollisionComponent health = player2.Components.FindComponent<PlayerCollisionComponent>();
             Assert.Equal(9, health.PlayerEnergy);
             Assert.Equal(10, health.Player2Health);
@@ -145,6 +142,39 @@ namespace TorqueCombat.Tests
             _game.Press(Keys.Space);
             _game.Step(0.3f);
             Assert.Equal(9, health.Player2Health);
+        }
+
+        [Fact]
+        public void HitsShakeTheCameraButLeaveItOnPlayer1()
+        {
+            StartLevel(1);
+            T2DSceneObject player1 = Player("Player1");
+            T2DSceneObject player2 = Player("Player2");
+            T2DSceneCamera camera = (T2DSceneCamera)T2DSceneGraph.Instance.Camera;
+            _game.On(() => player2.Components.FindComponent<PlayerCollisionComponent>().Player2Health = 100);
+            Place(player1, player2.Position.X, player2.Position.Y + 100, 0);
+            bool shaken = false;
+            for (int shot = 0; shot < 50; shot++)
+            {
+                _game.Press(Keys.Space);
+                for (int frame = 0; frame < 12; frame++)
+                {
+                    _game.Step(GameFixture.FrameTime);
+                    shaken |= Vector2.Distance(camera.Position, player1.Position + new Vector2(0, -18.5f)) > 0.01f;
+                }
+            }
+            int hits;
+            PlayerManager.Instance.GetPlayer(0).GetData("hits", out hits);
+            Assert.Equal(50, hits);
+            Assert.True(shaken);
+
+            _game.Step(0.5f);
+            Assert.True(Vector2.Distance(camera.Position, player1.Position + new Vector2(0, -18.5f)) < 0.01f);
+            T2DSceneObject enemy = (T2DSceneObject)Level.getAIPlayerGroup().GetObject(0);
+            Place(player1, enemy.Position.X, enemy.Position.Y + 90, 0);
+            _game.Press(Keys.Space);
+            _game.Step(0.2f);
+            Assert.Equal(2, enemy.Components.FindComponent<AICollisionComponent>().PlayerHealth);
         }
 
         [Fact]
