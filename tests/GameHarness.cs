@@ -22,6 +22,15 @@ namespace TorqueCombat.Tests
     {
         private TimeSpan _total;
 
+        /// <summary>Game time of every update so far, those of MonoGame's own first frame included.</summary>
+        public float UpdatedFor { get; private set; }
+
+        protected override void Update(GameTime gameTime)
+        {
+            UpdatedFor += (float)gameTime.ElapsedGameTime.TotalSeconds;
+            base.Update(gameTime);
+        }
+
         public void Frame(float seconds)
         {
             GameTime time = new GameTime(_total += TimeSpan.FromSeconds(seconds), TimeSpan.FromSeconds(seconds));
@@ -61,13 +70,11 @@ namespace TorqueCombat.Tests
                 _game = new SteppedGame();
                 _game.RunOneFrame();
             });
-            float shown = 0;
-            while (!LastLine.StartsWith("data\\textures\\StandInTitle") && shown < 20)
-            {
+            // The first frame runs one update for each frame MonoGame's clock missed, so the
+            // splash's time is counted from the game's own updates.
+            while (!LastLine.StartsWith("data\\textures\\StandInTitle") && _game.UpdatedFor < 20)
                 Step(FrameTime);
-                shown += FrameTime;
-            }
-            MenuShownAfter = shown;
+            MenuShownAfter = _game.UpdatedFor;
             StartLines = new List<string>(Lines);
         }
 
