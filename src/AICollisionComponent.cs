@@ -100,15 +100,15 @@ namespace TorqueCombat
                  playerTakesDamage.PlayerEnergy -= 1;
                  playerTakesDamage.SinceHit = 30.0f;
               }
-              else playerTakesDamage.Player2Health -= 1;
-          // Runs for every Player2 hit after the branch above, so the 30 set when energy absorbs
-          // the hit is always overwritten with 15.
-          playerTakesDamage.SinceHit = 15.0f;
+              else
+              {
+                 playerTakesDamage.Player2Health -= 1;
+                 playerTakesDamage.SinceHit = 15.0f;
+              }
             }
-            // Player1Health is tested for either player, so a Player2 hit can remove the Player2
-            // object when Player1Health is already at or below zero; the Player2Health test runs
-            // only when that first test fails.
-            if (playerTakesDamage.Player1Health <= 0)
+            // Each player's own health is tested only for that player, so other sprites, which
+            // carry no PlayerCollisionComponent, are never tested.
+            if (theirObject.Name == "Player1" && playerTakesDamage.Player1Health <= 0)
             {
               T2DAnimatedSprite bloodSpill = new T2DAnimatedSprite();
               bloodSpill = (T2DAnimatedSprite)GameData.Instance.GetBloodTemplate().Clone();
@@ -122,7 +122,7 @@ namespace TorqueCombat
             }
             else
             {
-              if (playerTakesDamage.Player2Health <= 0) {
+              if (theirObject.Name == "Player2" && playerTakesDamage.Player2Health <= 0) {
                 T2DAnimatedSprite bloodSpill = new T2DAnimatedSprite();
                 bloodSpill = (T2DAnimatedSprite)GameData.Instance.GetBloodTemplate().Clone();
                 bloodSpill.Position = theirObject.Position;

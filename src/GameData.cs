@@ -32,7 +32,7 @@ namespace TorqueCombat
         
         // physics variables
         private float _maxPlayerVelocity = 150.0f;
-        private float _maxPlayerVelocitySquared = 6400.0f;
+        private float _maxPlayerVelocitySquared = 22500.0f;
         private float _maxPlayerAngularVelocity = 120.0f;
         private float _maxPlayerStrafingVelocity = 150.0f;
         private float _playerFireRate = 0.15f;
@@ -436,12 +436,12 @@ namespace TorqueCombat
 
                 // give object a default material
                 _barrierVerticalTemplate.Material = (DefaultEffect)TorqueObjectDatabase.Instance.FindObject("BarrierVerticalMaterial");
-                _barrierVerticalTemplate.Visible = Vis;
                 _barrierVerticalTemplate.Layer = 7;
                 _barrierVerticalTemplate.IsTemplate = true;
 
                 _barrierVerticalTemplate.Size = new Vector2(128, 128);
             }
+            _barrierVerticalTemplate.Visible = Vis;
             return _barrierVerticalTemplate;
         }
 
@@ -1109,7 +1109,7 @@ namespace TorqueCombat
                 _AnimatedBeetleTemplate.Name = "AnimatedBeetleTemplate";
                 _AnimatedBeetleTemplate.ObjectType += AllPlayersObjectType;
                 
-                _playerTemplate.Collision.CollidesWith = AllPlayersObjectType
+                _AnimatedBeetleTemplate.Collision.CollidesWith = AllPlayersObjectType
                                                        + TallBarrierObjectType
                                                        + SmallBarrierObjectType
                                                        + AIPlayerObjectType;
@@ -1220,7 +1220,7 @@ namespace TorqueCombat
                 _powerupTemplate.Name = "HealthPack";
                 // give object a default material
                 _powerupTemplate.Visible = true;
-                _powerupTemplate.ObjectType = ProjectileObjectType;
+                _powerupTemplate.ObjectType = HealthPackObjectType;
                 _powerupTemplate.Material = GetHealthPackOneMaterialTemplate();
 
                 // add a component to handle events and state transitions

@@ -93,6 +93,7 @@ namespace TorqueCombat.Tests
                 "BarrierVerticalTemplate", "HealthPack", "LevelChange", "Shotgun" }, names);
             T2DSceneObject trans = (T2DSceneObject)barriers.FindObject("BarrierHorizontalTemplate", false);
             Assert.Equal(new Vector2(1000 - 2048, 300 - 584), trans.Position);
+            _game.On(() => Assert.False(GameData.Instance.GetBarrierVerticalTemplate(false).Visible));
 
             _game.Press(Keys.Escape);
             StartLevel(3);
@@ -183,6 +184,8 @@ namespace TorqueCombat.Tests
             StartLevel(1);
             T2DSceneObject player1 = Player("Player1");
             T2DSceneObject pack = _game.Find("HealthPack");
+            _game.On(() => GameData.Instance.GetAnimatedBeetleTemplate());
+            Assert.True(pack.TestObjectType(GameData.Instance.GetPlayerTemplate().Collision.CollidesWith));
             Place(player1, pack.Position.X, pack.Position.Y, 0);
             _game.Step(GameFixture.FrameTime * 2);
             Assert.Equal(12, player1.Components.FindComponent<PlayerCollisionComponent>().Player1Health);
