@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using GarageGames.Torque.Core;
 using GarageGames.Torque.GameUtil;
@@ -71,12 +72,18 @@ namespace TorqueCombat.Tests
             Assert.True(Vector2.Distance(enemy.Position, Player("Player1").Position) < distance);
             Assert.True(Player("Player1").Components.FindComponent<PlayerCollisionComponent>().Player1Health < 10);
 
+            T2DSceneObject backdrop = Field<T2DSceneObject>(Level, "_backdrop");
             _game.Press(Keys.Escape);
             _game.Step(GameFixture.FrameTime);
             Assert.StartsWith("data\\textures\\StandInTitle |", _game.LastLine);
+            Assert.False(backdrop.IsRegistered);
             StartLevel(1);
             Assert.Equal(2, Level.getPlayerGroup().GetNumObjects());
             Assert.Equal(2, Level.getAIPlayerGroup().GetNumObjects());
+            // the level's music ends with it
+            Cue music = Field<Cue>(Level, "_menuMusic");
+            _game.Press(Keys.Escape);
+            Assert.False(music.IsPlaying);
         }
 
         [Fact]
@@ -257,7 +264,11 @@ namespace TorqueCombat.Tests
             _game.Press(Keys.Space);
             _game.Step(0.5f);
             Assert.False(chromoth.IsRegistered);
-            Assert.NotNull(_game.Find("Battleground6"));
+            T2DSceneObject won = _game.Find("Battleground6");
+            Assert.NotNull(won);
+            _game.On(() => TorqueObjectDatabase.Instance.Unregister(won));
+            _game.Step(0.1f);
+            Assert.Null(_game.Find("Battleground6"));
         }
     }
 }

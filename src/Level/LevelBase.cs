@@ -56,8 +56,8 @@ namespace TorqueCombat.Level
             }
 
 
-            // The pause map is pushed on every start; EndLevel pops it only while AllowPauseScreen
-            // is still true, so changing the flag between start and end leaves the map pushed.
+            // The pause map is pushed on every start that allows the pause screen; EndLevel pops
+            // whatever map was pushed, even if the flag changed since.
             if (_allowPauseScreen == true)
             {
                 int gamepad = InputManager.Instance.FindDevice("gamepad0");
@@ -75,7 +75,7 @@ namespace TorqueCombat.Level
         {
             Assert.Fatal(_levelLoaded, "LevelBase.EndLevel(): Level not yet loaded");
 
-            if ((_allowPauseScreen == true) && (_pauseGameInputMap != null))
+            if (_pauseGameInputMap != null)
             {
                 InputManager.Instance.PopInputMap(_pauseGameInputMap);
                 _pauseGameInputMap = null;

@@ -240,8 +240,11 @@ namespace TorqueCombat.Level
             // Setup complete
             _running = true;
             _gameState = GameState.Playing;
-            this._waveBank = new WaveBank(MyGame.Instance.Engine.SFXDevice, "data\\sounds\\TorqueCombat.xwb");
-            this._soundBank = new SoundBank(MyGame.Instance.Engine.SFXDevice, "data\\sounds\\TorqueCombat.xsb");
+            if (this._soundBank == null)
+            {
+                this._waveBank = new WaveBank(MyGame.Instance.Engine.SFXDevice, "data\\sounds\\TorqueCombat.xwb");
+                this._soundBank = new SoundBank(MyGame.Instance.Engine.SFXDevice, "data\\sounds\\TorqueCombat.xsb");
+            }
             this._defaultAudio = MyGame.Instance.Engine.SFXDevice.GetCategory("Default");
 
             // play background music
@@ -261,8 +264,8 @@ namespace TorqueCombat.Level
         {
             Assert.Fatal(_running == true, "SinglePlayerLevel.StartLevel() has not been called prior to shutdown");
             if (_running == false) return;
-            // The groups are shut down before being unregistered. The backdrop, HUD sprites and
-            // any win or lose overlays are not unregistered here.
+            // The groups are shut down before being unregistered. The HUD sprites and any win or
+            // lose overlays are not unregistered here.
             _playerGroup.Shutdown();
             TorqueObjectDatabase.Instance.Unregister(_playerGroup);
             _playerGroup = null;
@@ -270,9 +273,12 @@ namespace TorqueCombat.Level
             TorqueObjectDatabase.Instance.Unregister(_aiPlayerGroup);
             _aiPlayerGroup = null;
             _CleanUpBarriers();
+            _menuMusic.Stop(AudioStopOptions.AsAuthored);
             _menuMusic = null;
             TorqueObjectDatabase.Instance.Unregister(_background);
             _background = null;
+            TorqueObjectDatabase.Instance.Unregister(_backdrop);
+            _backdrop = null;
             _running = false;
             _gameState = GameState.Done;
 
@@ -443,8 +449,8 @@ namespace TorqueCombat.Level
                 }
             }
 
-            // Win screen shows only on level 3 once the "Chromoth" enemy is gone. The check runs
-            // every update and registers a new overlay each time with no guard.
+            // Win screen shows only on level 3 once the "Chromoth" enemy is gone. The level then
+            // ends its game, so these checks stop and the overlay is registered once.
             if (_aiPlayerGroup.FindObject("Chromoth", false) == null)
             {
                 if (_levelnumber == 3)
@@ -455,6 +461,7 @@ namespace TorqueCombat.Level
                     won.Layer = 2;
                     won.Position = _sceneCam.Position;
                     TorqueObjectDatabase.Instance.Register(won);
+                    _gameState = GameState.EndGame;
                 }
             }
         }
