@@ -48,9 +48,9 @@ namespace TorqueCombat
         }
         #endregion
 
-        public void setisCollided(bool key)
+        public void setisCollided(bool collided)
       {
-        isCollided = key;    
+        isCollided = collided;    
       }
 
   #region Collision Handling
@@ -157,8 +157,8 @@ namespace TorqueCombat
     /// </summary>
     public void attackPlayer(T2DSceneObject ourObject)
     {
-      AIPlayerControlComponent thisObject = ourObject.Components.FindComponent<AIPlayerControlComponent>();
-      thisObject.setTime(20.0f);
+      AIPlayerControlComponent aiControl = ourObject.Components.FindComponent<AIPlayerControlComponent>();
+      aiControl.setTime(20.0f);
     }
 
     /// <summary>

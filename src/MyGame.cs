@@ -249,8 +249,8 @@ namespace TorqueCombat
             // The canvas machine returns true on a frame where it changed screens; the level
             // update is skipped on that frame so a level that was just started or ended is not
             // also stepped.
-            bool _wentToGUI = CanvasSM.Instance.Update(gameTime);
-            if (_wentToGUI == false)
+            bool wentToGUI = CanvasSM.Instance.Update(gameTime);
+            if (wentToGUI == false)
             {
                 LevelSM.Instance.Update(gameTime);
             }

@@ -93,8 +93,8 @@ namespace TorqueCombat
             
             // This assumes every object in the folder is a T2DStaticSprite; any other type would
             // throw an invalid cast.
-            T2DStaticSprite tankTemplate = ( T2DStaticSprite ) GetObject( playerNum );
-            return tankTemplate.Position;
+            T2DStaticSprite tank = ( T2DStaticSprite ) GetObject( playerNum );
+            return tank.Position;
         }
 
 
@@ -113,8 +113,8 @@ namespace TorqueCombat
             }
 
 
-            T2DStaticSprite tankTemplate = ( T2DStaticSprite ) GetObject( playerNum );
-            return tankTemplate.Rotation;
+            T2DStaticSprite tank = ( T2DStaticSprite ) GetObject( playerNum );
+            return tank.Rotation;
         }
         #endregion
 
@@ -141,13 +141,13 @@ namespace TorqueCombat
         /// <returns>A player shadow logic component</returns>
         virtual protected PlayerShadowComponent _BuildTankShadow()
         {
-            T2DStaticSprite shadowTemplate = ( T2DStaticSprite ) GameData.Instance.GetPlayerShadowTemplate().Clone();
+            T2DStaticSprite shadowSprite = ( T2DStaticSprite ) GameData.Instance.GetPlayerShadowTemplate().Clone();
             // The shadow sprite is a registered clone; whoever gets the component owns it and must
             // unregister it.
-            TorqueObjectDatabase.Instance.Register( shadowTemplate );
+            TorqueObjectDatabase.Instance.Register( shadowSprite );
 
             PlayerShadowComponent shadowComponent = new PlayerShadowComponent();
-            shadowComponent.ShadowSprite = shadowTemplate;
+            shadowComponent.ShadowSprite = shadowSprite;
 
             return shadowComponent;
         }

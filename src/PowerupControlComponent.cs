@@ -62,18 +62,18 @@ namespace TorqueCombat
                         // Otherwise the pack stays in the world.
                         if (thisStaticSprite != null)
                         {
-                            PlayerCollisionComponent PlayerCollidins = new PlayerCollisionComponent();
-                            PlayerCollidins = theirObject.Components.FindComponent<PlayerCollisionComponent>();
-                            if (PlayerCollidins != null)
+                            PlayerCollisionComponent playerCollision = new PlayerCollisionComponent();
+                            playerCollision = theirObject.Components.FindComponent<PlayerCollisionComponent>();
+                            if (playerCollision != null)
                             {
                                 // One component holds both players' health, so the touching
                                 // object's name picks the field. For example, Player1Health 5
                                 // becomes 7. Any other name gains nothing, but the pack is still
                                 // removed.
                                 if (theirObject.Name == "Player1")
-                                    PlayerCollidins.Player1Health += 2;
+                                    playerCollision.Player1Health += 2;
                                 else if (theirObject.Name == "Player2")
-                                    PlayerCollidins.Player2Health += 2;
+                                    playerCollision.Player2Health += 2;
                             }
                             // This runs even when no PlayerCollisionComponent was found, as long
                             // as the object is a sprite.
@@ -85,19 +85,19 @@ namespace TorqueCombat
                     }
                         else if (ourObject.Name == "Shotgun")
                         {
-                            PlayerControlComponent PlayerCollidins = new PlayerControlComponent();
-                            PlayerCollidins = theirObject.Components.FindComponent<PlayerControlComponent>();
-                            if (PlayerCollidins != null)
+                            PlayerControlComponent playerControl = new PlayerControlComponent();
+                            playerControl = theirObject.Components.FindComponent<PlayerControlComponent>();
+                            if (playerControl != null)
                             {
                                 weapon = "Shotgun";
-                                System.Collections.ArrayList availableWeapons = PlayerCollidins.getavailableWeapons();
+                                System.Collections.ArrayList availableWeapons = playerControl.getavailableWeapons();
                                 // A player who already owns the shotgun gets no ammo, yet the
                                 // pickup is still consumed. Ammo is set to 15, not added.
                                 if (!availableWeapons.Contains("Shotgun"))
                                 {
-                                    PlayerCollidins.setavailableWeapons("Shotgun");
-                                    PlayerCollidins.setweaponType("Shotgun");
-                                    PlayerCollidins.ShotgunAmmo = 15;
+                                    playerControl.setavailableWeapons("Shotgun");
+                                    playerControl.setweaponType("Shotgun");
+                                    playerControl.ShotgunAmmo = 15;
                                     
                                 }
                                  

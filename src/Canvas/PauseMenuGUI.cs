@@ -122,8 +122,8 @@ namespace TorqueCombat.Canvas
         /// </summary>
         private void _createPauseMenuGUI()
         {
-            int _gamepad = InputManager.Instance.FindDevice("gamepad0");
-            int _keyboard = InputManager.Instance.FindDevice("keyboard");
+            int gamepad = InputManager.Instance.FindDevice("gamepad0");
+            int keyboard = InputManager.Instance.FindDevice("keyboard");
 
             GUIStyle guiStyle = new GUIStyle();
             guiStyle.FillColor = new Color(0, 0, 0, 128);
@@ -142,11 +142,11 @@ namespace TorqueCombat.Canvas
     
             // Up and down move focus among the child controls; these bindings sit on the menu
             // itself so they work whichever child has focus.
-            InputMap.BindAction(_keyboard, (int)InputEventCode.Key_UP, new InputMap.ActionDelegate(_buttonNavigationPrev));
-            InputMap.BindAction(_keyboard, (int)InputEventCode.Key_DOWN, new InputMap.ActionDelegate(_buttonNavigationNext));
-            InputMap.BindAction(_keyboard, (int)InputEventCode.Key_ESC, new InputMap.ActionDelegate(_continueButton));
+            InputMap.BindAction(keyboard, (int)InputEventCode.Key_UP, new InputMap.ActionDelegate(_buttonNavigationPrev));
+            InputMap.BindAction(keyboard, (int)InputEventCode.Key_DOWN, new InputMap.ActionDelegate(_buttonNavigationNext));
+            InputMap.BindAction(keyboard, (int)InputEventCode.Key_ESC, new InputMap.ActionDelegate(_continueButton));
             // Start acts as a toggle: the same button that paused the game resumes it.
-            InputMap.BindAction(_gamepad, (int)InputEventCode.Key_START, new InputMap.ActionDelegate(_continueButton));
+            InputMap.BindAction(gamepad, (int)InputEventCode.Key_START, new InputMap.ActionDelegate(_continueButton));
 
             float xPos = 400;
             float yPos = 330;
@@ -167,8 +167,8 @@ namespace TorqueCombat.Canvas
             // resume.
             gbb.FocusOnWake = true;
             gbb.Folder = this;
-            gbb.InputMap.BindAction(_gamepad, (int)InputEventCode.Key_A, new InputMap.ActionDelegate(_continueButton));
-            gbb.InputMap.BindAction(_keyboard, (int)InputEventCode.Key_RETURN, new InputMap.ActionDelegate(_continueButton));
+            gbb.InputMap.BindAction(gamepad, (int)InputEventCode.Key_A, new InputMap.ActionDelegate(_continueButton));
+            gbb.InputMap.BindAction(keyboard, (int)InputEventCode.Key_RETURN, new InputMap.ActionDelegate(_continueButton));
             gbb.OnGUIGainFocus += _guiGainFocus;
             // The base size and position cookies record the layout at 1024x768; they are read
             // elsewhere to rescale the control when the canvas resizes.
@@ -209,14 +209,14 @@ namespace TorqueCombat.Canvas
             _volumeChoice.Visible = true;
             _volumeChoice.FocusOnWake = false;
             _volumeChoice.Folder = this;
-            _volumeChoice.InputMap.BindAction(_gamepad, (int)InputEventCode.Key_A, new InputMap.ActionDelegate(_volumeNext));
-            _volumeChoice.InputMap.BindAction(_gamepad, (int)InputEventCode.Key_RIGHTSHOULDER, new InputMap.ActionDelegate(_volumeNext));
-            _volumeChoice.InputMap.BindAction(_gamepad, (int)InputEventCode.Key_DPAD_RIGHT, new InputMap.ActionDelegate(_volumeNext));
-            _volumeChoice.InputMap.BindAction(_gamepad, (int)InputEventCode.Key_LEFTSHOULDER, new InputMap.ActionDelegate(_volumePrev));
-            _volumeChoice.InputMap.BindAction(_gamepad, (int)InputEventCode.Key_DPAD_LEFT, new InputMap.ActionDelegate(_volumePrev));
-            _volumeChoice.InputMap.BindAction(_keyboard, (int)InputEventCode.Key_RETURN, new InputMap.ActionDelegate(_volumeNext));
-            _volumeChoice.InputMap.BindAction(_keyboard, (int)InputEventCode.Key_LEFT, new InputMap.ActionDelegate(_volumePrev));
-            _volumeChoice.InputMap.BindAction(_keyboard, (int)InputEventCode.Key_RIGHT, new InputMap.ActionDelegate(_volumeNext));
+            _volumeChoice.InputMap.BindAction(gamepad, (int)InputEventCode.Key_A, new InputMap.ActionDelegate(_volumeNext));
+            _volumeChoice.InputMap.BindAction(gamepad, (int)InputEventCode.Key_RIGHTSHOULDER, new InputMap.ActionDelegate(_volumeNext));
+            _volumeChoice.InputMap.BindAction(gamepad, (int)InputEventCode.Key_DPAD_RIGHT, new InputMap.ActionDelegate(_volumeNext));
+            _volumeChoice.InputMap.BindAction(gamepad, (int)InputEventCode.Key_LEFTSHOULDER, new InputMap.ActionDelegate(_volumePrev));
+            _volumeChoice.InputMap.BindAction(gamepad, (int)InputEventCode.Key_DPAD_LEFT, new InputMap.ActionDelegate(_volumePrev));
+            _volumeChoice.InputMap.BindAction(keyboard, (int)InputEventCode.Key_RETURN, new InputMap.ActionDelegate(_volumeNext));
+            _volumeChoice.InputMap.BindAction(keyboard, (int)InputEventCode.Key_LEFT, new InputMap.ActionDelegate(_volumePrev));
+            _volumeChoice.InputMap.BindAction(keyboard, (int)InputEventCode.Key_RIGHT, new InputMap.ActionDelegate(_volumeNext));
             _volumeChoice.OnGUIGainFocus +=_guiGainFocus;
             _volumeChoice.SetCookie(GameData.Instance.GUIControlBaseWidthCookie, new TorqueCookie((int)_volumeChoice.Size.Width));
             _volumeChoice.SetCookie(GameData.Instance.GUIControlBaseHeightCookie, new TorqueCookie((int)_volumeChoice.Size.Height));
@@ -233,8 +233,8 @@ namespace TorqueCombat.Canvas
             gbb.Visible = true;
             gbb.FocusOnWake = false;
             gbb.Folder = this;
-            gbb.InputMap.BindAction(_gamepad, (int)InputEventCode.Key_A, new InputMap.ActionDelegate(_menuButton));
-            gbb.InputMap.BindAction(_keyboard, (int)InputEventCode.Key_RETURN, new InputMap.ActionDelegate(_menuButton));
+            gbb.InputMap.BindAction(gamepad, (int)InputEventCode.Key_A, new InputMap.ActionDelegate(_menuButton));
+            gbb.InputMap.BindAction(keyboard, (int)InputEventCode.Key_RETURN, new InputMap.ActionDelegate(_menuButton));
             gbb.OnGUIGainFocus +=_guiGainFocus;
             gbb.SetCookie(GameData.Instance.GUIControlBaseWidthCookie, new TorqueCookie((int)gbb.Size.Width));
             gbb.SetCookie(GameData.Instance.GUIControlBaseHeightCookie, new TorqueCookie((int)gbb.Size.Height));

@@ -33,7 +33,7 @@ namespace TorqueCombat.GUI
         float _col4 = 340;
         
         float _headerY = 20;
-        float _socreBoardY = 60;
+        float _scoreBoardY = 60;
 
         SimpleEffect _material = null;
         Color _textColor = Color.White;
@@ -91,7 +91,7 @@ namespace TorqueCombat.GUI
 
             // Draw Scoreboard
             int scoreBoardHeight = _scoreBoardFont.Instance.Height;
-            float drawY = _socreBoardY;
+            float drawY = _scoreBoardY;
 
             // Rows are drawn only for NumMultiPlayers ranks, so that value must not exceed 4 or
             // the arrays overrun.

@@ -565,13 +565,13 @@ namespace TorqueCombat.Level
         /// </summary>
         private void _RepositionMatchTime()
         {
-            float middleSize = 20;
+            float topOffset = 20;
 
             GUIControl parent = _matchTime.Folder as GUIControl;
-            _matchTime.Position = new Vector2((parent.Size.X - _matchTime.Size.X) / 2, middleSize);
+            _matchTime.Position = new Vector2((parent.Size.X - _matchTime.Size.X) / 2, topOffset);
 
             _matchTimeBorder.Size = new SizeF(_matchTime.Size.Width + 60, _matchTime.Size.Height + 20);
-            _matchTimeBorder.Position = new Vector2((parent.Size.X - _matchTimeBorder.Size.X) / 2, middleSize + (_matchTime.Size.Height - _matchTimeBorder.Size.Height) / 2);
+            _matchTimeBorder.Position = new Vector2((parent.Size.X - _matchTimeBorder.Size.X) / 2, topOffset + (_matchTime.Size.Height - _matchTimeBorder.Size.Height) / 2);
 
         }
 

@@ -73,13 +73,13 @@ namespace TorqueCombat.Level
         // Hud elements
         T2DStaticSprite _life1;
         T2DStaticSprite _life2;
-        T2DStaticSprite _life3;
+        T2DStaticSprite _energyBar;
 
         // Projectile templates
         T2DSceneObject _projectileTemplate;
-        T2DStaticSprite proj;
-        T2DStaticSprite proj2;
-        T2DStaticSprite proj3;
+        T2DStaticSprite _healthPack;
+        T2DStaticSprite _levelChange;
+        T2DStaticSprite _shotgun;
         TorqueFolder _projFolder;
 
         #region Properties
@@ -190,10 +190,10 @@ namespace TorqueCombat.Level
             _life2.Size = new Vector2(100f, 50f);
             _life2.CollisionsEnabled = false;
             TorqueObjectDatabase.Instance.Register(_life2);
-            _life3 = (T2DStaticSprite)GameData.Instance.GetHealthTemplate().Clone();
-            _life3.Size = new Vector2(100f, 50f);
-            _life3.CollisionsEnabled = false;
-            TorqueObjectDatabase.Instance.Register(_life3);
+            _energyBar = (T2DStaticSprite)GameData.Instance.GetHealthTemplate().Clone();
+            _energyBar.Size = new Vector2(100f, 50f);
+            _energyBar.CollisionsEnabled = false;
+            TorqueObjectDatabase.Instance.Register(_energyBar);
 
             base.LoadLevelData();
         }
@@ -572,39 +572,39 @@ namespace TorqueCombat.Level
                 }
                 if ((string)readin.GetValue(0) == "HealthPack")
                 {
-                    proj = (T2DStaticSprite)GameData.Instance.GetHealthPackTemplate().Clone();
-                    proj.Size = new Vector2(50f, 50f);
-                    proj.Name = "HealthPack";
-                    proj.Position =
+                    _healthPack = (T2DStaticSprite)GameData.Instance.GetHealthPackTemplate().Clone();
+                    _healthPack.Size = new Vector2(50f, 50f);
+                    _healthPack.Name = "HealthPack";
+                    _healthPack.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    proj.Folder = _barrierGroup;
-                    TorqueObjectDatabase.Instance.Register(proj);
+                    _healthPack.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(_healthPack);
                 }
                 // The level-change trigger reuses the health pack template but is hidden and named
                 // "LevelChange". Matching that name is how it differs from a real health pack.
                 if ((string)readin.GetValue(0) == "LevelEnder")
                 {
-                    proj2 = (T2DStaticSprite)GameData.Instance.GetHealthPackTemplate().Clone();
-                    proj2.Size = new Vector2(200f, 200f);
-                    proj2.Visible = false;
-                    proj2.Name = "LevelChange";
-                    proj2.Position =
+                    _levelChange = (T2DStaticSprite)GameData.Instance.GetHealthPackTemplate().Clone();
+                    _levelChange.Size = new Vector2(200f, 200f);
+                    _levelChange.Visible = false;
+                    _levelChange.Name = "LevelChange";
+                    _levelChange.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    proj2.Folder = _barrierGroup;
-                    TorqueObjectDatabase.Instance.Register(proj2);
+                    _levelChange.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(_levelChange);
                 }
                 if ((string)readin.GetValue(0) == "Shotgun")
                 {
-                    proj3 = (T2DStaticSprite)GameData.Instance.GetGunUpgradeTemplate().Clone();
-                    proj3.Size = new Vector2(100f, 100f);
-                    proj3.Name = "Shotgun";
-                    proj3.Position =
+                    _shotgun = (T2DStaticSprite)GameData.Instance.GetGunUpgradeTemplate().Clone();
+                    _shotgun.Size = new Vector2(100f, 100f);
+                    _shotgun.Name = "Shotgun";
+                    _shotgun.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    proj3.Folder = _barrierGroup;
-                    TorqueObjectDatabase.Instance.Register(proj3);
+                    _shotgun.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(_shotgun);
                 }
 
                 // AI - Set enemies
@@ -716,14 +716,14 @@ namespace TorqueCombat.Level
                 T2DSceneCamera _cam = T2DSceneGraph.Instance.Camera as T2DSceneCamera;
                 if (Instance.getPlayerGroup().FindObject("Player1", false) != null)
                 {
-                    T2DSceneObject p1pos = (T2DSceneObject)_playerGroup.GetObject(0);
-                    _sceneCam.Mount(p1pos, "barreltip", false);
+                    T2DSceneObject player = (T2DSceneObject)_playerGroup.GetObject(0);
+                    _sceneCam.Mount(player, "barreltip", false);
                 }
                 else if (Instance.getPlayerGroup().FindObject("Player1", false) == null && Instance.getPlayerGroup().FindObject("Player2", false) != null)
                 {
                     _sceneCam.Dismount();
-                    T2DSceneObject p1pos = (T2DSceneObject)_playerGroup.GetObject(0);
-                    _sceneCam.Mount(p1pos, "barreltip", false);
+                    T2DSceneObject player = (T2DSceneObject)_playerGroup.GetObject(0);
+                    _sceneCam.Mount(player, "barreltip", false);
                 }
             }
         }
@@ -737,7 +737,7 @@ namespace TorqueCombat.Level
             // Update the location
             _life1.Position = new Vector2(maxX - 1200f, maxY - 900f);
             _life2.Position = new Vector2(maxX - 50f, maxY - 900f);
-            _life3.Position = new Vector2(maxX - 50f, maxY - 850f);
+            _energyBar.Position = new Vector2(maxX - 50f, maxY - 850f);
 
             // Update the health values
             if (Instance.getPlayerGroup().FindObject("Player1", false) != null)
@@ -768,7 +768,7 @@ namespace TorqueCombat.Level
                 // The energy bar uses the same scale, so energy 10 gives a width of 90. SinceHit
                 // falls by 0.1 each update, and once it reaches zero, energy regenerates by 0.1
                 // per update until it hits 10.
-                _life3.Size = new Vector2(10f * (_playerGroup.FindObject("Player2", false).Components.FindComponent<PlayerCollisionComponent>().PlayerEnergy - 1f), 50f);
+                _energyBar.Size = new Vector2(10f * (_playerGroup.FindObject("Player2", false).Components.FindComponent<PlayerCollisionComponent>().PlayerEnergy - 1f), 50f);
                 _playerGroup.FindObject("Player2", false).Components.FindComponent<PlayerCollisionComponent>().SinceHit -= 0.1f;
                 // The regen cap reads energy from slot 1 here and from slot 0 in the
                 // single-survivor branch, while the increment always goes to Player2.
@@ -779,14 +779,14 @@ namespace TorqueCombat.Level
             {
                 if (Instance.getPlayerGroup().FindObject("Player1", false) == null && Instance.getPlayerGroup().FindObject("Player2", false) != null)
                 {
-                    _life3.Size = new Vector2(10f * (_playerGroup.FindObject("Player2", false).Components.FindComponent<PlayerCollisionComponent>().PlayerEnergy - 1f), 50f);
+                    _energyBar.Size = new Vector2(10f * (_playerGroup.FindObject("Player2", false).Components.FindComponent<PlayerCollisionComponent>().PlayerEnergy - 1f), 50f);
                     _playerGroup.FindObject("Player2", false).Components.FindComponent<PlayerCollisionComponent>().SinceHit -= 0.1f;
                     if (_playerGroup.FindObject("Player2", false).Components.FindComponent<PlayerCollisionComponent>().SinceHit <= 0 && _playerGroup.GetObject(0).Components.FindComponent<PlayerCollisionComponent>().PlayerEnergy < 10)
                         _playerGroup.FindObject("Player2", false).Components.FindComponent<PlayerCollisionComponent>().PlayerEnergy += 0.1f;
                 }
                 else
                 {
-                    _life3.Size = new Vector2(0f, 0f);
+                    _energyBar.Size = new Vector2(0f, 0f);
                     _life2.Size = new Vector2(0f, 0f);
                 }
             }
