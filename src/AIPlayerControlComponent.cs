@@ -129,8 +129,7 @@ namespace TorqueCombat
                 _playerCountdownToNormalAI -= elapsed;
                 if (closestPlayer != null)
                 {
-                    float enAttackAngle = T2DVectorUtil.AngleFromTarget(_player.Position, closestPlayer.Position);
-                    _player.Rotation = enAttackAngle;
+                    _player.Rotation = T2DVectorUtil.AngleFromTarget(_player.Position, closestPlayer.Position);
                     if (this._aiType == 3)
                         _player.Physics.Velocity += T2DVectorUtil.VelocityFromTarget(_player.Position, closestPlayer.Position, 30.0f);
                     else
@@ -383,7 +382,7 @@ namespace TorqueCombat
 
                 if (_player is T2DStaticSprite)
                 {
-                    GamepadVibrationComponent gvc = ((T2DStaticSprite)_player).Components.FindComponent<GamepadVibrationComponent>();
+                    GamepadVibrationComponent gvc = _player.Components.FindComponent<GamepadVibrationComponent>();
                     if (gvc != null)
                     {
                         gvc.SetHighSpeedVibration(0.1f, 0.5f);

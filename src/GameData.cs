@@ -112,8 +112,7 @@ namespace TorqueCombat
             // preload player textures
             for (int i = 0; i < 4; i++)
             {
-                string p = GetPlayerBitmapName(i);
-                TextureHandle t = GFXDevice.Instance.TextureManager.LoadTexture(p);
+                TextureHandle t = GFXDevice.Instance.TextureManager.LoadTexture(GetPlayerBitmapName(i));
                 t.Invalidate();
             }
         }

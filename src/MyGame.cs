@@ -88,7 +88,7 @@ namespace TorqueCombat
                 _currentSoundVolume = value;
                 // Any value is clamped into 0..10 before it is stored, so a menu may send
                 // out-of-range steps without harm.
-                _currentSoundVolume = (int)MathHelper.Clamp(_currentSoundVolume, 0, 10);
+                _currentSoundVolume = MathHelper.Clamp(_currentSoundVolume, 0, 10);
 
                 // The engine volume is the step divided by ten, so step 7 becomes 0.7f and the
                 // default 10 becomes full volume 1.0f.

@@ -76,7 +76,7 @@ namespace TorqueCombat.Canvas
                 // The value is assigned first and then read back for clamping, so the control
                 // briefly holds the unclamped index between the two statements.
                 _volumeChoice.SelectedItem = value;
-                _volumeChoice.SelectedItem = (int)MathHelper.Clamp(_volumeChoice.SelectedItem, 0, 10);
+                _volumeChoice.SelectedItem = MathHelper.Clamp(_volumeChoice.SelectedItem, 0, 10);
             }
         }
 

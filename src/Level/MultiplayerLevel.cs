@@ -164,7 +164,7 @@ namespace TorqueCombat.Level
             _sceneCam.Extent = new Vector2(_camWidth, _camHeight);
 
             // Create background
-            _background = (T2DSceneObject)((T2DSceneObject)GameData.Instance.GetBattleground(0)).Clone();
+            _background = (T2DSceneObject)GameData.Instance.GetBattleground(0).Clone();
             TorqueObjectDatabase.Instance.Register(_background);
 
             // Barriers are created before the players so they are registered before any tank is
@@ -394,74 +394,74 @@ namespace TorqueCombat.Level
             T2DStaticSprite barrier;
 
             // Start in center
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierVerticalTemplate(true)).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierVerticalTemplate(true).Clone();
             barrier.Position = new Vector2(185, 0);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
 
             // 2nd section down
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierSmallVerticalTemplate()).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierSmallVerticalTemplate().Clone();
             barrier.Position = new Vector2(185, 60);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
 
             // 3rd section up
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierSmallVerticalTemplate()).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierSmallVerticalTemplate().Clone();
             barrier.Position = new Vector2(185, -60);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
 
             // Start in center
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierVerticalTemplate(true)).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierVerticalTemplate(true).Clone();
             barrier.Position = new Vector2(-185, 0);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
 
             // 2nd section down
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierSmallVerticalTemplate()).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierSmallVerticalTemplate().Clone();
             barrier.Position = new Vector2(-185, 60);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
 
             // 3rd section up
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierSmallVerticalTemplate()).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierSmallVerticalTemplate().Clone();
             barrier.Position = new Vector2(-185, -60);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
 
 
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierSmallHorizontalTemplate()).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierSmallHorizontalTemplate().Clone();
             barrier.Position = new Vector2(20, -130);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
 
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierSmallHorizontalTemplate()).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierSmallHorizontalTemplate().Clone();
             barrier.Position = new Vector2(-20, -130);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
 
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierSmallHorizontalTemplate()).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierSmallHorizontalTemplate().Clone();
             barrier.Position = new Vector2(20, 130);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
 
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierSmallHorizontalTemplate()).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierSmallHorizontalTemplate().Clone();
             barrier.Position = new Vector2(-20, 130);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
 
-            barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                GetBarrierHorizontalTemplate(true)).Clone();
+            barrier = (T2DStaticSprite)GameData.Instance.
+                GetBarrierHorizontalTemplate(true).Clone();
             barrier.Position = new Vector2(0, 0);
             TorqueObjectDatabase.Instance.Register(barrier);
             barrier.Folder = _barrierGroup;
@@ -476,14 +476,14 @@ namespace TorqueCombat.Level
             // Put OOB barriers at the top and bottom
             for (float x = -xDistance; x <= xDistance; x += boxSize)
             {
-                barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                    GetBarrierOOBTopTemplate()).Clone();
+                barrier = (T2DStaticSprite)GameData.Instance.
+                    GetBarrierOOBTopTemplate().Clone();
                 barrier.Position = new Vector2(x, -yDistance);
                 TorqueObjectDatabase.Instance.Register(barrier);
                 barrier.Folder = _barrierGroup;
 
-                barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                    GetBarrierOOBBottomTemplate()).Clone();
+                barrier = (T2DStaticSprite)GameData.Instance.
+                    GetBarrierOOBBottomTemplate().Clone();
                 barrier.Position = new Vector2(x, yDistance);
                 TorqueObjectDatabase.Instance.Register(barrier);
                 barrier.Folder = _barrierGroup;
@@ -495,14 +495,14 @@ namespace TorqueCombat.Level
             boxSize = yDistance * 2 / 5;
             for (float y = -yDistance; y <= yDistance; y += boxSize)
             {
-                barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                    GetBarrierOOBLeftTemplate()).Clone();
+                barrier = (T2DStaticSprite)GameData.Instance.
+                    GetBarrierOOBLeftTemplate().Clone();
                 barrier.Position = new Vector2(-xDistance, y);
                 TorqueObjectDatabase.Instance.Register(barrier);
                 barrier.Folder = _barrierGroup;
 
-                barrier = (T2DStaticSprite)((T2DSceneObject)GameData.Instance.
-                    GetBarrierOOBRightTemplate()).Clone();
+                barrier = (T2DStaticSprite)GameData.Instance.
+                    GetBarrierOOBRightTemplate().Clone();
                 barrier.Position = new Vector2(xDistance, y);
                 TorqueObjectDatabase.Instance.Register(barrier);
                 barrier.Folder = _barrierGroup;
