@@ -120,9 +120,9 @@ namespace TorqueCombat.Canvas
 				_buttonNavigationNext);
 
 			//  Register commands to go back to the main menu.
-			InputMap.BindAction(gamePad, 2048,
+			InputMap.BindAction(gamePad, (int)TorqueJoystickButton.Button2,
 				_backToMainMenu);
-			InputMap.BindAction(gamePad, 32,
+			InputMap.BindAction(gamePad, (int)MyInputMapTypes.Back,
 				_backToMainMenu);
 			InputMap.BindAction(keyBoard, (int)Keys.Escape,
 				_backToMainMenu);
@@ -165,15 +165,15 @@ namespace TorqueCombat.Canvas
 			_gameTypeChoice.Folder = this;
 
 			//  Bind actions for joypad and keyboard controls.
-			_gameTypeChoice.InputMap.BindAction(gamePad, 1024,
+			_gameTypeChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.a,
 				_gameTypeNext);
-			_gameTypeChoice.InputMap.BindAction(gamePad, 524288,
+			_gameTypeChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.A,
 				_gameTypeNext);
-			_gameTypeChoice.InputMap.BindAction(gamePad, 8,
+			_gameTypeChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.Right,
 				_gameTypeNext);
-			_gameTypeChoice.InputMap.BindAction(gamePad, 262144,
+			_gameTypeChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.x,
 				_gameTypePrev);
-			_gameTypeChoice.InputMap.BindAction(gamePad, 4,
+			_gameTypeChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.Left,
 				_gameTypePrev);
 			_gameTypeChoice.InputMap.BindAction(
 				keyBoard, (int)Keys.Enter, _gameTypeNext);
@@ -228,15 +228,15 @@ namespace TorqueCombat.Canvas
 			_matchLengthChoice.Folder = this;
 
 			//  Bind actions for joypad and keyboard controls.
-			_matchLengthChoice.InputMap.BindAction(gamePad, 1024,
+			_matchLengthChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.a,
 				_matchLengthNext);
-			_matchLengthChoice.InputMap.BindAction(gamePad, 524288,
+			_matchLengthChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.A,
 				_matchLengthNext);
-			_matchLengthChoice.InputMap.BindAction(gamePad, 8,
+			_matchLengthChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.Right,
 				_matchLengthNext);
-			_matchLengthChoice.InputMap.BindAction(gamePad, 262144,
+			_matchLengthChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.x,
 				_matchLengthPrev);
-			_matchLengthChoice.InputMap.BindAction(gamePad, 4,
+			_matchLengthChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.Left,
 				_matchLengthPrev);
 			_matchLengthChoice.InputMap.BindAction(
 				keyBoard, (int)Keys.Enter, _matchLengthNext);
@@ -291,15 +291,15 @@ namespace TorqueCombat.Canvas
 			_numPlayersChoice.Folder = this;
 
 			//  Bind actions for joypad and keyboard controls.
-			_numPlayersChoice.InputMap.BindAction(gamePad, 1024,
+			_numPlayersChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.a,
 				_numPlayersNext);
-			_numPlayersChoice.InputMap.BindAction(gamePad, 524288,
+			_numPlayersChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.A,
 				_numPlayersNext);
-			_numPlayersChoice.InputMap.BindAction(gamePad, 8,
+			_numPlayersChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.Right,
 				_numPlayersNext);
-			_numPlayersChoice.InputMap.BindAction(gamePad, 262144,
+			_numPlayersChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.x,
 				_numPlayersPrev);
-			_numPlayersChoice.InputMap.BindAction(gamePad, 4,
+			_numPlayersChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.Left,
 				_numPlayersPrev);
 			_numPlayersChoice.InputMap.BindAction(
 				keyBoard, (int)Keys.Enter, _numPlayersNext);
@@ -350,15 +350,15 @@ namespace TorqueCombat.Canvas
 			_tankTypeChoice.Folder = this;
 
 			//  Bind actions for joypad and keyboard controls.
-			_tankTypeChoice.InputMap.BindAction(gamePad, 1024,
+			_tankTypeChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.a,
 				_tankTypeNext);
-			_tankTypeChoice.InputMap.BindAction(gamePad, 524288,
+			_tankTypeChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.A,
 				_tankTypeNext);
-			_tankTypeChoice.InputMap.BindAction(gamePad, 8,
+			_tankTypeChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.Right,
 				_tankTypeNext);
-			_tankTypeChoice.InputMap.BindAction(gamePad, 262144,
+			_tankTypeChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.x,
 				_tankTypePrev);
-			_tankTypeChoice.InputMap.BindAction(gamePad, 4,
+			_tankTypeChoice.InputMap.BindAction(gamePad, (int)MyInputMapTypes.Left,
 				_tankTypePrev);
 			_tankTypeChoice.InputMap.BindAction(
 				keyBoard, (int)Keys.Enter, _tankTypeNext);
@@ -407,7 +407,7 @@ namespace TorqueCombat.Canvas
 			startButton.Folder = this;
 
 			//  Bind actions for joypad and keyboard controls.
-			startButton.InputMap.BindAction(gamePad, 1024,
+			startButton.InputMap.BindAction(gamePad, (int)MyInputMapTypes.a,
 				_startMatch);
 			startButton.InputMap.BindAction(keyBoard, (int)Keys.Enter,
 				_startMatch);
