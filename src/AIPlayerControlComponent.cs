@@ -88,7 +88,7 @@ namespace TorqueCombat
             // Looks up Player1 and Player2 by name. When only one remains, it has shifted to index
             // 0, which is why both single-player branches read GetObject(0). With no players left
             // the enemy targets itself, giving a distance of 0.
-            if (!(SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player1", false) == null || SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player2", false) == null))
+            if (SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player1", false) != null && SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player2", false) != null)
             {
                 T2DSceneObject player1 = (T2DSceneObject)SinglePlayerLevel.Instance.getPlayerGroup().GetObject(0);
                 T2DSceneObject player2 = (T2DSceneObject)SinglePlayerLevel.Instance.getPlayerGroup().GetObject(1);
@@ -103,17 +103,17 @@ namespace TorqueCombat
                     closestPlayer = player2;
                 }
             }
-            else if (!(SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player1", false) == null || SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player2", false) != null))
+            else if (SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player1", false) != null && SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player2", false) == null)
             {
                 T2DSceneObject player1 = (T2DSceneObject)SinglePlayerLevel.Instance.getPlayerGroup().GetObject(0);
                 closestPlayer = player1;
             }
-            else if (!(SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player1", false) != null || SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player2", false) == null))
+            else if (SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player1", false) == null && SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player2", false) != null)
             {
                 T2DSceneObject player2 = (T2DSceneObject)SinglePlayerLevel.Instance.getPlayerGroup().GetObject(0);
                 closestPlayer = player2;
             }
-            else if (!(SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player1", false) != null || SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player2", false) != null))
+            else if (SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player1", false) == null && SinglePlayerLevel.Instance.getPlayerGroup().FindObject("Player2", false) == null)
             {
                 closestPlayer = _player;
             }

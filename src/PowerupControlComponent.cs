@@ -9,7 +9,7 @@ namespace TorqueCombat
     /// Attached to a pickup. When an object of the CollidesWith type touches it, the pickup acts
     /// according to its own name: HealthPack, Shotgun or LevelChange.
     /// </summary>
-    class PowerupControlComponent : GarageGames.Torque.Core.TorqueComponent
+    class PowerupControlComponent : TorqueComponent
     {
 
             T2DSceneObject _parentObj = null;
