@@ -182,7 +182,7 @@ namespace TorqueCombat
                         spriteanimb.AnimationData.AnimationCycle = true;
                         spriteanimb.TrackMountRotation = true;
 
-                        pc.AIType = 4;
+                        pc.AIType = AIType.BomberEnemy;
                         pcc.PlayerHealth = 10;
                     break;
             }

@@ -179,8 +179,8 @@ namespace TorqueCombat
                 _BindKeys(keyboard, Keys.W, Keys.S, Keys.A, Keys.D, Keys.Q, Keys.E, Keys.Space);
             else if (_playerNum == 1)
                 _BindKeys(keyboard, Keys.Up, Keys.Down, Keys.Left, Keys.Right, Keys.OemComma, Keys.OemPeriod, Keys.RightControl);
-            _inputMap.BindAction(gamepad, 1, val => _forward = val);
-            _inputMap.BindAction(gamepad, 2, val => _back = val);
+            _inputMap.BindAction(gamepad, (int)Buttons.DPadUp, val => _forward = val);
+            _inputMap.BindAction(gamepad, (int)Buttons.DPadDown, val => _back = val);
             _inputMap.BindAction(gamepad, (int)MyInputMapTypes.Left, val => _left = val);
             _inputMap.BindAction(gamepad, (int)MyInputMapTypes.Right, val => _right = val);
             _inputMap.BindAction(gamepad, (int)MyInputMapTypes.x, val => _strafeLeft = val);

@@ -57,10 +57,10 @@ namespace TorqueCombat
                 {
                     if (ourObject.Name == "HealthPack")
                     {
-                        T2DStaticSprite thisStaticSprite = theirObject as T2DStaticSprite;
+                        T2DStaticSprite theirSprite = theirObject as T2DStaticSprite;
                         // Health is given only when the touching object is a T2DStaticSprite.
                         // Otherwise the pack stays in the world.
-                        if (thisStaticSprite != null)
+                        if (theirSprite != null)
                         {
                             PlayerCollisionComponent playerCollision = new PlayerCollisionComponent();
                             playerCollision = theirObject.Components.FindComponent<PlayerCollisionComponent>();

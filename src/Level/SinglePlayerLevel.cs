@@ -471,7 +471,7 @@ namespace TorqueCombat.Level
         /// </summary>
         void _SetupBarriers()
         {
-            T2DStaticSprite horizontalbarrier = new T2DStaticSprite();
+            T2DStaticSprite barrier = new T2DStaticSprite();
             T2DStaticSprite transparentbarrier = new T2DStaticSprite();
 
             string level = "Levels/map" + Convert.ToString(_levelnumber) + ".txt";
@@ -484,16 +484,16 @@ namespace TorqueCombat.Level
                 // Tag what kind of barrier, position, add in to list
                 if ((string)readin.GetValue(0) == "LHorizontalB")
                 {
-                    horizontalbarrier = (T2DStaticSprite)GameData.Instance.GetBarrierHorizontalTemplate(true).Clone();
+                    barrier = (T2DStaticSprite)GameData.Instance.GetBarrierHorizontalTemplate(true).Clone();
                     // Map coordinates are shifted by (-2048, -584) into scene space, so a map
                     // point (2048, 584) lands at the scene origin. Every tag below uses the same
                     // offset, so changing it in one branch alone would misplace that kind of
                     // object.
-                    horizontalbarrier.Position =
+                    barrier.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    TorqueObjectDatabase.Instance.Register(horizontalbarrier);
-                    horizontalbarrier.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(barrier);
+                    barrier.Folder = _barrierGroup;
                 }
                 if ((string)readin.GetValue(0) == "TransBoundary")
                 {
@@ -509,66 +509,66 @@ namespace TorqueCombat.Level
                 }
                 if ((string)readin.GetValue(0) == "LVerticalB")
                 {
-                    horizontalbarrier = (T2DStaticSprite)GameData.Instance.GetBarrierVerticalTemplate(true).Clone();
-                    horizontalbarrier.Position =
+                    barrier = (T2DStaticSprite)GameData.Instance.GetBarrierVerticalTemplate(true).Clone();
+                    barrier.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    TorqueObjectDatabase.Instance.Register(horizontalbarrier);
-                    horizontalbarrier.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(barrier);
+                    barrier.Folder = _barrierGroup;
                 }
                 if ((string)readin.GetValue(0) == "SHorizontalB")
                 {
-                    horizontalbarrier = (T2DStaticSprite)GameData.Instance.GetBarrierSmallHorizontalTemplate().Clone();
-                    horizontalbarrier.Position =
+                    barrier = (T2DStaticSprite)GameData.Instance.GetBarrierSmallHorizontalTemplate().Clone();
+                    barrier.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    TorqueObjectDatabase.Instance.Register(horizontalbarrier);
-                    horizontalbarrier.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(barrier);
+                    barrier.Folder = _barrierGroup;
                 }
                 if ((string)readin.GetValue(0) == "SVerticalB")
                 {
-                    horizontalbarrier = (T2DStaticSprite)GameData.Instance.GetBarrierSmallVerticalTemplate().Clone();
-                    horizontalbarrier.Position =
+                    barrier = (T2DStaticSprite)GameData.Instance.GetBarrierSmallVerticalTemplate().Clone();
+                    barrier.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    TorqueObjectDatabase.Instance.Register(horizontalbarrier);
-                    horizontalbarrier.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(barrier);
+                    barrier.Folder = _barrierGroup;
                 }
                 if ((string)readin.GetValue(0) == "BBRight")
                 {
-                    horizontalbarrier = (T2DStaticSprite)GameData.Instance.GetBarrierOOBRightTemplate().Clone();
-                    horizontalbarrier.Position =
+                    barrier = (T2DStaticSprite)GameData.Instance.GetBarrierOOBRightTemplate().Clone();
+                    barrier.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    TorqueObjectDatabase.Instance.Register(horizontalbarrier);
-                    horizontalbarrier.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(barrier);
+                    barrier.Folder = _barrierGroup;
                 }
                 if ((string)readin.GetValue(0) == "BBLeft")
                 {
-                    horizontalbarrier = (T2DStaticSprite)GameData.Instance.GetBarrierOOBLeftTemplate().Clone();
-                    horizontalbarrier.Position =
+                    barrier = (T2DStaticSprite)GameData.Instance.GetBarrierOOBLeftTemplate().Clone();
+                    barrier.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    TorqueObjectDatabase.Instance.Register(horizontalbarrier);
-                    horizontalbarrier.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(barrier);
+                    barrier.Folder = _barrierGroup;
                 }
                 if ((string)readin.GetValue(0) == "BBTop")
                 {
-                    horizontalbarrier = (T2DStaticSprite)GameData.Instance.GetBarrierOOBTopTemplate().Clone();
-                    horizontalbarrier.Position =
+                    barrier = (T2DStaticSprite)GameData.Instance.GetBarrierOOBTopTemplate().Clone();
+                    barrier.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    TorqueObjectDatabase.Instance.Register(horizontalbarrier);
-                    horizontalbarrier.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(barrier);
+                    barrier.Folder = _barrierGroup;
                 }
                 if ((string)readin.GetValue(0) == "BBBottom")
                 {
-                    horizontalbarrier = (T2DStaticSprite)GameData.Instance.GetBarrierOOBBottomTemplate().Clone();
-                    horizontalbarrier.Position =
+                    barrier = (T2DStaticSprite)GameData.Instance.GetBarrierOOBBottomTemplate().Clone();
+                    barrier.Position =
                     new Vector2(Convert.ToInt32(readin.GetValue(1)) - 2048,
                                 Convert.ToInt32(readin.GetValue(2)) - 584);
-                    TorqueObjectDatabase.Instance.Register(horizontalbarrier);
-                    horizontalbarrier.Folder = _barrierGroup;
+                    TorqueObjectDatabase.Instance.Register(barrier);
+                    barrier.Folder = _barrierGroup;
                 }
                 if ((string)readin.GetValue(0) == "HealthPack")
                 {
@@ -682,21 +682,21 @@ namespace TorqueCombat.Level
             // A new Random is seeded from the clock on every call, so calls made close together
             // can produce the same offsets.
             Random randNum = new Random();
-            T2DSceneCamera _cam = T2DSceneGraph.Instance.Camera as T2DSceneCamera;
+            T2DSceneCamera cam = T2DSceneGraph.Instance.Camera as T2DSceneCamera;
 
             // Even ticks push the camera by 0 to 9 units on each axis, and multiples of 3 pull it
             // back by 0 to 9. Because the amounts are random, the net drift over a 20-tick shake
             // is not zero.
             if ((_camerashaketime % 2) == 0)
             {
-                _cam.Position = new Vector2(_cam.Position.X + randNum.Next(10), 
-                                            _cam.Position.Y + randNum.Next(10));
+                cam.Position = new Vector2(cam.Position.X + randNum.Next(10), 
+                                            cam.Position.Y + randNum.Next(10));
             }
 
             if ((_camerashaketime % 3) == 0) // shift back
             {
-                _cam.Position = new Vector2(_cam.Position.X - randNum.Next(10), 
-                                            _cam.Position.Y - randNum.Next(10));
+                cam.Position = new Vector2(cam.Position.X - randNum.Next(10), 
+                                            cam.Position.Y - randNum.Next(10));
             }
             if (_camerashaketime < 1) // end the shake
             {
@@ -713,7 +713,7 @@ namespace TorqueCombat.Level
             // slot 0 is expected to hold the surviving player after the other one is removed.
             if (_sceneCam.IsMounted == false)
             {
-                T2DSceneCamera _cam = T2DSceneGraph.Instance.Camera as T2DSceneCamera;
+                T2DSceneCamera cam = T2DSceneGraph.Instance.Camera as T2DSceneCamera;
                 if (Instance.getPlayerGroup().FindObject("Player1", false) != null)
                 {
                     T2DSceneObject player = (T2DSceneObject)_playerGroup.GetObject(0);
